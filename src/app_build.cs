@@ -3,12 +3,15 @@ using UnityEngine;
 public class app_build : MonoBehaviour {
 public enum app{       //============  APP TYPE  =============     
 	standard,
-	duck
+	duck,
+	lite,
+	crawl
 }
 public enum build{	//============  BUILD TYPE / INAPP  =============
 	apple,
 	amazon,
-	google
+	google,
+	ios
 }
 public enum device_family{   //============  DEVICE FAMILY  =============
 	apple,

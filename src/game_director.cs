@@ -591,6 +591,7 @@ public class game_director : MonoBehaviour {
         if (dataCore.is_multiplier_unlocked(slot, multiplier_button) || dataCore.is_unlockable_unlocked(unlockables.global_multiplier_unlock)) {
             int new_multiplier = level_script.get_multiplier_script(slot)[multiplier_button];
             slots[slot - 1].multiplier = new_multiplier;
+            dataCore.set_set_multiplier(slot, multiplier_button);
             ui_core.multiplier_menu_buttons[slot - 1].label.text = "x" + new_multiplier.ToString();
             ui_core.animation_multipler_chosen(slot);
             if (memo_multiplier_set != null) {

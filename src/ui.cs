@@ -430,7 +430,7 @@ public class ui : MonoBehaviour {
     public void setup_game_multiplier_buttons(){
 
         for (int i = 0; i < multiplier_menu_buttons.Length; i++) {
-            int setMultiplier = dataCore.get_set_multiplier(i);
+            int setMultiplier = dataCore.get_set_multiplier(i + 1);
             // Menu buttons are 0-based while level_script slots are 1-based.
             multiplier_menu_buttons[i].label.text = "x" + level_script.get_multiplier_script(i + 1)[ setMultiplier ];
             multiplier_menu_buttons[i].new_label.enabled = false;

@@ -42,14 +42,12 @@ public class GameHost
         {
             case "tap":
                 FingerGestures.RaiseFingerDown(0, new Vector2(Num(w, 1), Num(w, 2)));
-                Host.Step(frame_time);
                 break;
             case "press":
                 GameObject g = GameObject.Find(line.Trim().Substring(5).Trim());
                 if (g == null) return "no such object: " + line.Trim().Substring(5).Trim() + "\n" + Screen();
                 g.SendMessage("OnPress", true);
                 g.SendMessage("OnPress", false);
-                Host.Step(frame_time);
                 break;
             case "wait":
                 Host.Run(Num(w, 1), frame_time);

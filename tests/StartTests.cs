@@ -37,8 +37,8 @@ public class StartTests
             Assert.Contains("label Panel_Gameplay/l_pull_fee: 39", screen);
             Assert.Contains("reels slot3 (locked)", screen);
             Assert.Contains("reels slot1: casino_0 casino_0 casino_0", screen);
-            Assert.Contains("restoring transactions", p.log.ToString());
-            Assert.Contains("label Panel_Gameplay/l_restore: RESTORE COMPLETED!", screen);
+            Assert.Contains("label Panel_Gameplay/l_restore: ATTEMPTING RESTORE...", screen);
+            Assert.Contains("label Panel_Gameplay/l_restore: RESTORE COMPLETED!", p.Do("wait 0.1"));
             Assert.False(Play.director.slots[1].is_locked());
         }
     }

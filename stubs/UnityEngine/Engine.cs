@@ -324,6 +324,7 @@ namespace UnityEngine
         static void CopyFields(Component src, Component dst, Dictionary<object, object> map)
         {
             bool script = src is MonoBehaviour;
+            if (src is Behaviour) ((Behaviour)dst).enabledValue = ((Behaviour)src).enabledValue;
             for (Type t = src.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))

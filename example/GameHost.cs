@@ -16,6 +16,8 @@ public class GameHost
     public string data_path;
     public bool editor;
     public bool quit;
+    /// <summary>Random's seed, so a session can be played again the same way; none by default.</summary>
+    public int? seed;
 
     public GameHost(string data_path)
     {
@@ -28,6 +30,7 @@ public class GameHost
         Host.NewSession();
         Host.PersistentDataPath = data_path;
         Host.IsEditor = editor;
+        if (seed.HasValue) Host.Seed(seed.Value);
         scene.Load();
         Host.Step(frame_time);
         return Screen();
@@ -114,7 +117,9 @@ public class GameHost
             if (!c.enabled || !c.gameObject.activeInHierarchy || cam == null) continue;
             Vector3 p = cam.WorldToScreenPoint(c.transform.position);
             if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height) continue;
-            sb.Append("target ").Append(c.name).Append(" at ").Append(Math.Round(p.x)).Append(' ').Append(Math.Round(p.y)).Append('\n');
+            duck d = c.GetComponent<duck>();
+            string coin = d != null && d.coin != null && d.coin.parent_duck == d && d.is_flying() ? " (carries a coin)" : string.Empty;
+            sb.Append("target ").Append(c.name).Append(coin).Append(" at ").Append(Math.Round(p.x)).Append(' ').Append(Math.Round(p.y)).Append('\n');
         }
         return sb.ToString();
     }

@@ -1,6 +1,6 @@
 // The start: loads the scene, then reads commands from standard input, one a line, and prints the
 // screen after each. Logs go to standard error.
-//   dotnet run --project example [-- --data DIR] [--editor] [--debug-console] [--play-bot]
+//   dotnet run --project example [-- --data DIR] [--seed N] [--editor] [--debug-console] [--play-bot]
 using System;
 
 public static class Program
@@ -11,6 +11,7 @@ public static class Program
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--data" && i + 1 < args.Length) host.data_path = args[++i];
+            else if (args[i] == "--seed" && i + 1 < args.Length) host.seed = int.Parse(args[++i]);
             else if (args[i] == "--editor") host.editor = true;
             else if (args[i] == "--debug-console") host.scene.debug_console = true;
             else if (args[i] == "--play-bot") host.scene.debug_play = true;

@@ -35,9 +35,8 @@ public class particl_player : MonoBehaviour {
 	{
 		// This also deactivates expired entries. Afterwards a particle is active exactly when its
 		// life is above zero, so the loop below fills exactly active_count slots.
+		// With none left the system is still handed the empty set, so expired particles leave it.
 		active_count = count_active_particles ();
-		if (active_count == 0)
-			return;
 
 		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[active_count];
 		int num = 0;

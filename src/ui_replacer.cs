@@ -45,9 +45,12 @@ public class ui_replacer : MonoBehaviour {
 
 	public void sprite_replace_test() {
 		UISprite[] sprites = Resources.FindObjectsOfTypeAll (typeof(UISprite)) as UISprite[];
+		// The name is read once: test_original is swapped too, and the sprites after it must still
+		// be matched against its old name.
+		string original_name = test_original.spriteName;
 		foreach (UISprite sprite in sprites) {
 			// test_original matches its own name, so it is swapped as well.
-			if(sprite.spriteName == test_original.spriteName) {
+			if(sprite.spriteName == original_name) {
 				sprite.atlas = test_replacement.atlas;
 				sprite.spriteName = test_replacement.spriteName;
 				sprite.color = test_replacement.color;

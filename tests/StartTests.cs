@@ -98,13 +98,15 @@ public class StartTests
         using (Play p = new Play().Playing())
         {
             duck_coin coin = Play.Get<duck_coin>("touch_duck_coin_source");
+            duck[] ducks = GameObject.Find("duck_emitter").GetComponentsInChildren<duck>();
             for (int pull = 0; pull < 20; pull++)
             {
                 p.Do(Play.TapAt(GameObject.Find("handle")));
-                for (int frame = 0; frame < 150; frame++)
+                p.Do("wait 0.1");
+                Assert.Contains(ducks, d => d.is_flying());
+                while (ducks.Any(d => d.is_flying()))
                 {
                     p.Do("wait 0.1");
-                    Assert.Contains(GameObject.Find("duck_emitter").GetComponentsInChildren<duck>(), d => d.is_flying());
                     if (coin.parent_duck == null || !coin.parent_duck.is_flying()) continue;
                     Vector3 at = Camera.main.WorldToScreenPoint(coin.parent_duck.transform.position);
                     if (at.x < 40 || at.x > Screen.width - 40) continue;

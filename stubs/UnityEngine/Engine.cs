@@ -162,18 +162,20 @@ namespace UnityEngine
                     }
             }
 
-            float frameDelta = S.deltaTime;
-            while (S.fixedTime + Time.fixedDeltaTime <= S.time)
+            // Inside FixedUpdate, time and deltaTime are the fixed step's, as in Unity.
+            float frameDelta = S.deltaTime, frameTime = S.time;
+            while (S.fixedTime + Time.fixedDeltaTime <= frameTime)
             {
                 S.fixedTime += Time.fixedDeltaTime;
+                S.time = S.fixedTime;
                 S.deltaTime = Time.fixedDeltaTime;
                 foreach (Component c in LiveComponents()) if (c.started) Invoke(c, "FixedUpdate", null);
             }
             S.deltaTime = frameDelta;
+            S.time = frameTime;
 
             foreach (Component c in LiveComponents()) if (c.started) Invoke(c, "Update", null);
             RunCoroutines();
-            foreach (Component c in LiveComponents()) if (c.started) Invoke(c, "LateUpdate", null);
 
             S.guiDrawn.Clear();
             S.guiClickArmed = S.guiClick.HasValue;

@@ -196,11 +196,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine co in S.coroutines) if (co.owner == (object)owner) co.done = true;
-        }
-
         static void Advance(Coroutine co)
         {
             while (co.stack.Count > 0)

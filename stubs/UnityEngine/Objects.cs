@@ -159,7 +159,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -182,8 +181,6 @@ namespace UnityEngine
     }
 
     public enum Space { World, Self }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public enum WrapMode { Default = 0, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 

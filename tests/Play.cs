@@ -11,10 +11,18 @@ public class Play : IDisposable
     public readonly GameHost host;
     public readonly StringWriter log = new StringWriter();
 
+    /// <summary>Each session's saved data goes below this folder, removed when the tests end.</summary>
+    static readonly string data_root = Path.Combine(Path.GetTempPath(), "duck-tests-" + Environment.ProcessId);
+
+    static Play()
+    {
+        AppDomain.CurrentDomain.ProcessExit += (s, e) => { if (Directory.Exists(data_root)) Directory.Delete(data_root, true); };
+    }
+
     public Play(bool editor = false, bool debug_console = false, bool debug_play = false, string data = null)
     {
         Host.LogWriter = log;
-        host = new GameHost(data ?? Path.Combine(Path.GetTempPath(), "duck-tests-" + Guid.NewGuid().ToString("N")));
+        host = new GameHost(data ?? Path.Combine(data_root, Guid.NewGuid().ToString("N")));
         host.editor = editor;
         host.scene.debug_console = debug_console;
         host.scene.debug_play = debug_play;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class Mesh_Helper {
 
@@ -19,22 +18,17 @@ public class Mesh_Helper {
 	}
 
 	/// <summary>
-	/// Every GameObject below g, depth first, g itself left out.
+	/// Every GameObject below g, inactive ones too, depth first; g itself is left out.
 	/// </summary>
 	public static GameObject[] getChildrenGameObjectArray(GameObject g)
 	{
-		List<GameObject> children = new List<GameObject>();
-		add_children(g.transform, children);
-		return children.ToArray();
-	}
-
-	static void add_children(Transform t, List<GameObject> children)
-	{
-		for (int i = 0; i < t.childCount; i++)
+		Transform[] all = g.GetComponentsInChildren<Transform>(true);
+		GameObject[] children = new GameObject[all.Length - 1];
+		// The first entry is g's own transform.
+		for (int i = 1; i < all.Length; i++)
 		{
-			Transform child = t.GetChild(i);
-			children.Add(child.gameObject);
-			add_children(child, children);
+			children[i - 1] = all[i].gameObject;
 		}
+		return children;
 	}
 }

@@ -44,7 +44,9 @@ public class GameHost
         switch (w[0])
         {
             case "tap":
+                // A touch reaches FingerGestures and, as a click (origin top left), the OnGUI buttons.
                 FingerGestures.RaiseFingerDown(0, new Vector2(Num(w, 1), Num(w, 2)));
+                Host.GuiClick(new Vector2(Num(w, 1), UnityEngine.Screen.height - Num(w, 2)));
                 break;
             case "press":
                 GameObject g = GameObject.Find(line.Trim().Substring(5).Trim());
@@ -83,8 +85,8 @@ public class GameHost
     }
 
     /// <summary>
-    /// The labels that show (active, enabled, visible, on a panel that is on screen), the symbols
-    /// on each slot's reels, and the tap targets with their screen points.
+    /// The labels that show (active, enabled, visible, on a panel that is on screen), what OnGUI
+    /// drew, the symbols on each slot's reels, and the tap targets with their screen points.
     /// </summary>
     public string Screen()
     {
@@ -94,6 +96,11 @@ public class GameHost
             if (!l.enabled || !l.gameObject.activeInHierarchy || l.color.a < 0.05f || l.text.Length == 0 || !OnScreen(l.transform)) continue;
             string text = string.Join(" ", l.text.Split(new char[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries));
             sb.Append("label ").Append(l.transform.parent.name).Append('/').Append(l.name).Append(": ").Append(text).Append('\n');
+        }
+        foreach (string drawn in Host.GuiDrawn)
+        {
+            string text = string.Join(" ", drawn.Split(new char[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            sb.Append("gui ").Append(text.Length > 100 ? text.Substring(0, 100) + "..." : text).Append('\n');
         }
         GameObject core = GameObject.Find("core");
         if (core != null)

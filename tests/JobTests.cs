@@ -194,52 +194,46 @@ public class JobTests
             Assert.DoesNotContain("java:", p.log.ToString());
     }
 
-    /// <summary>A click on the debug console's square button in its right or left column, row k.</summary>
-    static void Click(bool right, int k)
+    /// <summary>A tap on the debug console's square button in its right or left column, row k.</summary>
+    static string Click(Play p, bool right, int k)
     {
         float n = Screen.width * 0.1f;
-        float x = right ? Screen.width - (n + 20f) : n + 20f;
-        Host.GuiClick(new Vector2(x + n / 2, 40f + (n + 20f) * k + n / 2));
+        float x = (right ? Screen.width - (n + 20f) : n + 20f) + n / 2, y = 40f + (n + 20f) * k + n / 2;
+        p.Do("tap " + x + " " + (Screen.height - y));
+        return p.Do("wait 0.05");
     }
 
     [Fact]
     public void G12_the_debug_console_shows_its_readout_and_each_button_works()
     {
         Play p = new Play(debug_console: true);
-        p.Do("wait 0.5");
-        Assert.Contains("label: duck", Host.GuiDrawn);
-        Assert.Contains("label: google", Host.GuiDrawn);
-        Assert.Contains("label: f 30.00", Host.GuiDrawn);
-        Assert.DoesNotContain("button: clear", Host.GuiDrawn);
+        string screen = p.Do("wait 0.5");
+        Assert.Contains("gui label: duck\n", screen);
+        Assert.Contains("gui label: google\n", screen);
+        Assert.Contains("gui label: f 30.00\n", screen);
+        Assert.DoesNotContain("gui button: clear", screen);
 
-        Host.GuiClick(new Vector2(470, 870));
-        p.Do("wait 0.1");
-        Assert.Contains("button: hide", Host.GuiDrawn);
+        p.Do("tap 486 69");
+        screen = p.Do("wait 0.05");
+        Assert.Contains("gui button: hide", screen);
         Assert.Contains(Host.GuiDrawn, l => l.StartsWith("label: log:") && l.Contains("first load"));
-        Host.GuiClick(new Vector2(480, 50));
-        p.Do("wait 0.1");
+        Click(p, true, 0);
         Assert.DoesNotContain(Host.GuiDrawn, l => l.Contains("first load"));
 
         Unibiller.CompletePurchaseForTest("com.ducc.slot3_unlock");
-        Host.GuiClick(new Vector2(480, 270));
-        p.Do("wait 0.1");
+        Click(p, true, 3);
         Assert.Contains("com.ducc.slot3_unlock : 1", p.log.ToString());
-        Host.GuiClick(new Vector2(480, 200));
-        p.Do("wait 0.1");
+        Click(p, true, 2);
         Assert.Equal(0, Unibiller.GetPurchaseCount("com.ducc.slot3_unlock"));
 
-        Click(false, 3);
-        p.Do("wait 0.1");
+        Click(p, false, 3);
         Assert.Equal(270, Screen.width);
-        Click(false, 4);
-        p.Do("wait 0.1");
+        Click(p, false, 4);
         Assert.Equal(202, Screen.width);
-        Click(false, 2);
-        p.Do("wait 0.1");
+        Click(p, false, 2);
         Assert.Equal(540, Screen.width);
 
-        Host.GuiClick(new Vector2(480, 350));
-        Assert.Null(p.Do("wait 0.1"));
+        Assert.Null(Click(p, true, 4));
         p.Dispose();
         using (Play again = p.Restart())
             Assert.False(Play.Get<data_core>("core").is_unlockable_unlocked(unlockables.slot_3));
@@ -255,8 +249,13 @@ public class JobTests
             p.Do("wait 30");
             Assert.NotEqual(1000, Play.director.currency);
             Play.director.lifetime_currency += 501;
-            Play.director.currency = 5;
-            p.Do("wait 5");
+            // Short of coins, the bot buys a refill; a press within the game's input wait is dropped,
+            // so it may take a few tries.
+            for (int second = 0; second < 20 && !p.log.ToString().Contains("Purchase failed: com.ducc.coin_refill_1"); second++)
+            {
+                Play.director.currency = 5;
+                p.Do("wait 1");
+            }
             Assert.Contains("__level " + Play.director.gameplay_level + " at 00:", p.log.ToString());
             Assert.Contains("__purchasing refill 0 at", p.log.ToString());
             Assert.Contains("Purchase failed: com.ducc.coin_refill_1", p.log.ToString());

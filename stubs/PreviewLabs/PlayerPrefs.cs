@@ -1,8 +1,7 @@
 // Stand-in for the PreviewLabs PlayerPrefs plug-in: saved preferences (bools and ints by key).
 // Values are kept in memory; Flush writes them all to PlayerPrefs.txt in
 // Application.persistentDataPath, and the first use after a start reads that file back if it
-// exists. The file has one entry a line, "int<TAB>key<TAB>value" or "bool<TAB>key<TAB>true|false",
-// with backslash, tab, line feed and carriage return in keys written as \\, \t, \n and \r.
+// exists. The file has one entry a line, "int<TAB>key<TAB>value" or "bool<TAB>key<TAB>true|false".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -66,15 +65,11 @@ namespace PreviewLabs
             foreach (string key in keys)
             {
                 object v = values[key];
-                if (v is bool) text.Append("bool\t").Append(Escape(key)).Append('\t').Append((bool)v ? "true" : "false");
-                else text.Append("int\t").Append(Escape(key)).Append('\t').Append(((int)v).ToString(CultureInfo.InvariantCulture));
-                text.Append('\n');
+                text.Append(v is bool ? "bool" : "int").Append('\t').Append(key).Append('\t');
+                text.Append(v is bool ? ((bool)v ? "true" : "false") : ((int)v).ToString(CultureInfo.InvariantCulture)).Append('\n');
             }
-            string path = FilePath();
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            string temp = path + ".tmp";
-            File.WriteAllText(temp, text.ToString(), new UTF8Encoding(false));
-            File.Move(temp, path, true);
+            Directory.CreateDirectory(Application.persistentDataPath);
+            File.WriteAllText(FilePath(), text.ToString());
         }
 
         static string FilePath()
@@ -89,52 +84,13 @@ namespace PreviewLabs
             values = new Dictionary<string, object>();
             string path = FilePath();
             if (!File.Exists(path)) return;
-            string text;
-            try { text = File.ReadAllText(path, Encoding.UTF8); }
-            catch (IOException e)
+            foreach (string line in File.ReadAllLines(path))
             {
-                Debug.LogError("PlayerPrefs: could not read " + path + ": " + e.Message);
-                return;
-            }
-            foreach (string line in text.Split('\n'))
-            {
-                if (line.Length == 0) continue;
                 string[] parts = line.Split('\t');
-                string key = parts.Length == 3 ? Unescape(parts[1]) : null;
-                int i;
-                if (key != null && parts[0] == "bool" && (parts[2] == "true" || parts[2] == "false"))
-                    values[key] = parts[2] == "true";
-                else if (key != null && parts[0] == "int" && int.TryParse(parts[2], NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out i))
-                    values[key] = i;
-                else
-                    Debug.LogWarning("PlayerPrefs: skipping unreadable line in " + path + ": " + line);
+                if (parts.Length != 3) continue;
+                if (parts[0] == "bool") values[parts[1]] = parts[2] == "true";
+                else values[parts[1]] = int.Parse(parts[2], CultureInfo.InvariantCulture);
             }
-        }
-
-        static string Escape(string s)
-        {
-            return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r");
-        }
-
-        /// <summary>Null for a bad escape.</summary>
-        static string Unescape(string s)
-        {
-            StringBuilder b = new StringBuilder(s.Length);
-            for (int i = 0; i < s.Length; i++)
-            {
-                char c = s[i];
-                if (c != '\\') { b.Append(c); continue; }
-                if (++i == s.Length) return null;
-                switch (s[i])
-                {
-                    case '\\': b.Append('\\'); break;
-                    case 't': b.Append('\t'); break;
-                    case 'n': b.Append('\n'); break;
-                    case 'r': b.Append('\r'); break;
-                    default: return null;
-                }
-            }
-            return b.ToString();
         }
     }
 }

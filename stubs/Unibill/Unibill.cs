@@ -11,7 +11,7 @@ using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
-/// <summary>How initialisation ended: SUCCESS when the inventory was read, CRITICAL_ERROR when it could not be.</summary>
+/// <summary>How initialisation ended; here it always succeeds.</summary>
 public enum UnibillState { SUCCESS, CRITICAL_ERROR }
 
 public enum PurchaseType { Consumable, NonConsumable }
@@ -42,7 +42,6 @@ public static class Unibiller
     // All static state starts empty (null) and is built on first need, so a new play session,
     // which puts every static field back to its starting value, also starts billing afresh.
     static PurchasableItem[] items;
-    static string[] errors;
     static Dictionary<string, int> purchaseCounts;
     static Runner runner;
 
@@ -54,15 +53,14 @@ public static class Unibiller
     public static event Action<PurchasableItem> onPurchaseFailed;
     public static event Action<bool> onTransactionsRestored;
 
-    /// <summary>Reads the inventory and raises onBillerReady on a later frame (SUCCESS, or CRITICAL_ERROR if the inventory could not be read).</summary>
+    /// <summary>Reads the inventory and raises onBillerReady(SUCCESS) on a later frame.</summary>
     public static void Initialise()
     {
         LoadInventory();
-        UnibillState state = errors.Length == 0 ? UnibillState.SUCCESS : UnibillState.CRITICAL_ERROR;
         Later(delegate
         {
             Action<UnibillState> handler = onBillerReady;
-            if (handler != null) handler(state);
+            if (handler != null) handler(UnibillState.SUCCESS);
         });
     }
 
@@ -115,14 +113,10 @@ public static class Unibiller
         purchaseCounts = null;
     }
 
-    /// <summary>Problems found reading the inventory; empty when all is well.</summary>
+    /// <summary>No store is reached, so there are no errors to report.</summary>
     public static string[] Errors
     {
-        get
-        {
-            LoadInventory();
-            return (string[])errors.Clone();
-        }
+        get { return new string[0]; }
     }
 
     /// <summary>Every product of the inventory, in the file's order.</summary>
@@ -162,61 +156,14 @@ public static class Unibiller
     {
         if (items != null) return;
         List<PurchasableItem> found = new List<PurchasableItem>();
-        List<string> problems = new List<string>();
-        try
-        {
-            using (Stream stream = typeof(Unibiller).Assembly.GetManifestResourceStream(InventoryResource))
-            {
-                if (stream == null) problems.Add("inventory not found: " + InventoryResource);
-                else Parse(stream, found, problems);
-            }
-        }
-        catch (JsonException e)
-        {
-            problems.Add("inventory is not valid JSON: " + e.Message);
-        }
-        items = found.ToArray();
-        errors = problems.ToArray();
-        foreach (string problem in errors) Debug.LogError("Unibill: " + problem);
-    }
-
-    /// <summary>The inventory is an array of objects with "id", "name" and "purchaseType" ("Consumable" or "NonConsumable").</summary>
-    static void Parse(Stream stream, List<PurchasableItem> found, List<string> problems)
-    {
+        using (Stream stream = typeof(Unibiller).Assembly.GetManifestResourceStream(InventoryResource))
         using (JsonDocument doc = JsonDocument.Parse(stream))
         {
-            if (doc.RootElement.ValueKind != JsonValueKind.Array)
-            {
-                problems.Add("inventory is not an array of products");
-                return;
-            }
-            foreach (JsonElement entry in doc.RootElement.EnumerateArray())
-            {
-                string id = Text(entry, "id"), displayName = Text(entry, "name"), type = Text(entry, "purchaseType");
-                PurchaseType purchaseType;
-                if (type == "Consumable") purchaseType = PurchaseType.Consumable;
-                else if (type == "NonConsumable") purchaseType = PurchaseType.NonConsumable;
-                else
-                {
-                    problems.Add("product without a valid purchaseType: " + entry.GetRawText());
-                    continue;
-                }
-                if (string.IsNullOrEmpty(id) || displayName == null)
-                    problems.Add("product without an id or a name: " + entry.GetRawText());
-                else if (found.Exists(p => p.Id == id))
-                    problems.Add("product listed twice: " + id);
-                else
-                    found.Add(new PurchasableItem(id, displayName, purchaseType));
-            }
+            foreach (JsonElement e in doc.RootElement.EnumerateArray())
+                found.Add(new PurchasableItem(e.GetProperty("id").GetString(), e.GetProperty("name").GetString(),
+                    (PurchaseType)Enum.Parse(typeof(PurchaseType), e.GetProperty("purchaseType").GetString())));
         }
-    }
-
-    static string Text(JsonElement entry, string property)
-    {
-        JsonElement value;
-        if (entry.ValueKind != JsonValueKind.Object || !entry.TryGetProperty(property, out value)
-            || value.ValueKind != JsonValueKind.String) return null;
-        return value.GetString();
+        items = found.ToArray();
     }
 
     /// <summary>Runs the callback on a later frame, from a coroutine on the hidden runner object.</summary>

@@ -87,13 +87,7 @@ public class iTween : MonoBehaviour
         t.onCompleteTarget = args["oncompletetarget"] as GameObject;
         if (t.onCompleteTarget == null) t.onCompleteTarget = target;
 
-        object e = args["easetype"];
-        if (e is EaseType) t.ease = (EaseType)e;
-        else if (e is string)
-        {
-            EaseType parsed;
-            if (Enum.TryParse((string)e, out parsed)) t.ease = parsed;
-        }
+        if (args["easetype"] is EaseType) t.ease = (EaseType)args["easetype"];
 
         t.hasX = args.ContainsKey("x");
         t.hasY = args.ContainsKey("y");
@@ -104,7 +98,6 @@ public class iTween : MonoBehaviour
         string vectorKey = kind == Kind.Move ? "position" : kind == Kind.Rotate ? "rotation" : "amount";
         object v = args[vectorKey];
         if (v is Vector3) { t.hasVector = true; t.vector = (Vector3)v; }
-        else if (v is Quaternion && kind == Kind.Rotate) { t.hasVector = true; t.vector = ((Quaternion)v).eulerAngles; }
         if (!t.hasVector && (kind == Kind.PunchPosition || kind == Kind.PunchRotation))
             t.vector = new Vector3(t.endX, t.endY, t.endZ);
     }

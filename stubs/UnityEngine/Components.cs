@@ -346,7 +346,6 @@ namespace UnityEngine
     {
         public readonly string className;
         public readonly Dictionary<string, object> fields = new Dictionary<string, object>();
-        public readonly List<string> calls = new List<string>();
 
         public AndroidJavaObject(string className, params object[] args)
         {
@@ -362,7 +361,6 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
-            calls.Add(methodName);
             Debug.Log("java: " + className + "." + methodName + "()");
         }
     }

@@ -86,9 +86,7 @@ namespace UnityEngine
             if (m == null) return false;
             try
             {
-                object r = m.Invoke(c, args);
-                IEnumerator e = r as IEnumerator;
-                if (e != null && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, e);
+                m.Invoke(c, args);
             }
             catch (TargetInvocationException ex)
             {
@@ -190,7 +188,7 @@ namespace UnityEngine
         {
             Coroutine co = new Coroutine();
             co.owner = owner;
-            co.stack.Push(routine);
+            co.routine = routine;
             S.coroutines.Add(co);
             Advance(co);
             return co;
@@ -198,28 +196,17 @@ namespace UnityEngine
 
         static void Advance(Coroutine co)
         {
-            while (co.stack.Count > 0)
+            try { co.done = !co.routine.MoveNext(); }
+            catch (Exception ex)
             {
-                IEnumerator e = co.stack.Peek();
-                bool more;
-                try { more = e.MoveNext(); }
-                catch (Exception ex)
-                {
-                    S.exceptions.Add(ex);
-                    Debug.LogError(ex.ToString());
-                    break;
-                }
-                if (!more) { co.stack.Pop(); continue; }
-                object y = e.Current;
-                co.resumeFrame = S.frame + 1;
-                co.resumeTime = 0;
-                WaitForSeconds w = y as WaitForSeconds;
-                if (w != null) co.resumeTime = S.time + w.seconds;
-                else if (y is Coroutine) co.waitFor = (Coroutine)y;
-                else if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
-                return;
+                S.exceptions.Add(ex);
+                Debug.LogError(ex.ToString());
+                co.done = true;
             }
-            co.done = true;
+            if (co.done) return;
+            co.resumeFrame = S.frame + 1;
+            WaitForSeconds w = co.routine.Current as WaitForSeconds;
+            co.resumeTime = w != null ? S.time + w.seconds : 0;
         }
 
         static void RunCoroutines()
@@ -229,8 +216,6 @@ namespace UnityEngine
                 if (co.done) continue;
                 if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
                 if (S.frame < co.resumeFrame || S.time < co.resumeTime) continue;
-                if (co.waitFor != null && !co.waitFor.done) continue;
-                co.waitFor = null;
                 Advance(co);
             }
             S.coroutines.RemoveAll(c => c.done);

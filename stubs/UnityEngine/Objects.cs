@@ -167,10 +167,9 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal float resumeTime;
         internal int resumeFrame;
-        internal Coroutine waitFor;
         internal bool done;
     }
 

@@ -281,6 +281,8 @@ public class game_director : MonoBehaviour {
     }
 
     public void debug_clear_data() {
+        // Zeroed so the save on quit writes no old winnings back into the wiped data.
+        currency = lifetime_currency = 0;
         dataCore.clear_data();
     }
 

@@ -80,6 +80,7 @@ public class ui : MonoBehaviour {
         multiplier_mode = show;
 
         if (show) {
+            payout_mode = false;
 
             show_ui_element("Panel_Multiplier", true);
             show_ui_element("Panel_Gameplay", false);

@@ -83,6 +83,16 @@ public class JobTests
             screen = p.Do("press b_payouts");
             Assert.Contains("label m_0/label: x1", screen);
             Assert.DoesNotContain("l_total", screen);
+
+            // Back from the payouts, then the menu again: one press shows the payouts.
+            p.Do("wait 0.5");
+            p.Do("press b_payouts");
+            p.Do("wait 0.5");
+            p.Do("press b_back");
+            p.Do("wait 0.5");
+            p.Do("press slot_multiplier1");
+            p.Do("wait 0.5");
+            Assert.Contains("payout_0/l_total: = 15", p.Do("press b_payouts"));
         }
     }
 
@@ -233,10 +243,18 @@ public class JobTests
         Click(p, false, 2);
         Assert.Equal(540, Screen.width);
 
+        Play.director.lifetime_currency += 501;
+        Play.director.currency = 1300;
+        p.Do("wait 0.1");
+        Assert.Equal("LEVEL 2", Play.label("l_level"));
         Assert.Null(Click(p, true, 4));
         p.Dispose();
-        using (Play again = p.Restart())
+        using (Play again = p.Restart().Playing())
+        {
             Assert.False(Play.Get<data_core>("core").is_unlockable_unlocked(unlockables.slot_3));
+            Assert.Equal("LEVEL 1", Play.label("l_level"));
+            Assert.Equal("1000", Play.label("l_balance"));
+        }
     }
 
     [Fact]

@@ -265,7 +265,8 @@ public class JobTests
             p.Do("wait 3");
             Assert.Equal(game_director.state.playing, Play.director.current_state);
             p.Do("wait 30");
-            Assert.NotEqual(1000, Play.director.currency);
+            // Pulled by the bot: the balance alone may net back to 1000.
+            Assert.Contains("spun slot 1", p.log.ToString());
             Play.director.lifetime_currency += 501;
             // Short of coins, the bot buys a refill; a press within the game's input wait is dropped,
             // so it may take a few tries.

@@ -16,19 +16,22 @@ public class amazon_ad_server : MonoBehaviour {
 	public string ad_key;
 	// Use this for initialization
 	void Start () {
-		// Subscribes to a static event and never unsubscribes, so the event keeps a reference to
-		// this object.
+		// Subscribes to a static event; OnDestroy unsubscribes, so the event keeps no destroyed object.
 		game_director.memo_state_change += state_check; //Register for director updates
 		ad_key = game_info.get_amazon_ad_key();
 		setup();
+	}
+
+	void OnDestroy () {
+		game_director.memo_state_change -= state_check;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		
 	// Refreshes start only after place_ad, so no loads happen before the game first reaches
-	// playing.
-	if(ad_placed){
+	// playing, and stop once the banner is removed.
+	if(ad_placed && !ad_removed){
 			ad_timer += Time.deltaTime;
 			if(ad_timer > time_between_requests)	{
 				ad_timer = 0;
@@ -58,8 +61,8 @@ public void setup(){
 		// The returned object is never used.
 		AndroidJavaClass player = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
     	ad = new AndroidJavaObject("com.amazon.ad_handler.ad_handler");
-		// The testing flag is set to true every time setup runs.
-		ad.Set<bool>("testing",true);
+		// Test ads in development builds only.
+		ad.Set<bool>("testing",Debug.isDebugBuild);
 		ad.Set<string>("APP_KEY", ad_key);
 }
 

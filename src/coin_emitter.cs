@@ -69,8 +69,8 @@ public class coin_emitter : MonoBehaviour {
 			// waits 0.48 to 0.58 s plus delay.
 			coins[i].appearance_delay =  (((float)i) * 0.12f) + Random.Range(0,0.1f) + delay;
 		}
-		// Throws if the pool returned no coins.
-		current_emit_length = coins[coins.Length - 1].appearance_delay;
+		// With no coins from the pool the throw has no length, and the next update finishes it.
+		current_emit_length = coins.Length > 0 ? coins[coins.Length - 1].appearance_delay : 0;
 		in_progress = true;
 		if(emitter_starting != null){
 			emitter_starting(this);	

@@ -633,10 +633,8 @@ public class d_assistant_director : MonoBehaviour
         if ( director.dataCore.is_unlockable_unlocked(unlockables.global_multiplier_unlock) || 
                 director.dataCore.get_special_unlocked(special) )
         {
-            // When the icon is only shown because of the global unlock, it is marked locked until
-            // its own special is unlocked.
-            bool is_locked = !director.dataCore.get_special_unlocked( special );
-            icon.locked( is_locked );
+            // The global unlock opens every special, as pick_duck_coin drops every coin with it.
+            icon.locked( false );
             // Clearing the label removes the "lvl" requirement text once the icon is no longer
             // waiting on a level.
             icon.label.text = string.Empty;

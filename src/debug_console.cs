@@ -29,6 +29,11 @@ public class debug_console : MonoBehaviour
 		this.app = app_build.get_app().ToString();
 	}
 
+	private void OnDisable()
+	{
+		Application.RegisterLogCallback(null);
+	}
+
 	private void MyCallback(string condition, string stacktrace, LogType type)
 	{
 		this.mylog = this.mylog + "\n" + condition;
@@ -69,7 +74,7 @@ public class debug_console : MonoBehaviour
 				this.mylog = string.Empty;
 				Debug.Log("unibiller state:");
 				Debug.Log(component.purchaseHandler.get_initialize_result());
-				Debug.Log("/n");
+				Debug.Log("\n");
 				component.purchaseHandler.debug_log_items();
 				for (int i = 0; i < Unibiller.Errors.Length; i++)
 				{

@@ -30,7 +30,8 @@ public class fps_displayer : MonoBehaviour
 		for(;;){
 			
 			// Get fps
-			float fps = accum/frames;
+			// The first pass runs from Start, before any frame is counted, and shows 0.
+			float fps = frames > 0 ? accum/frames : 0;
 			// Builds a format such as "f1"; clamping keeps the decimal count between f0 and f10.
 			sFPS = fps.ToString("f" + Mathf.Clamp(nbDecimal, 0, 10));
 			

@@ -228,11 +228,10 @@ public class game_director : MonoBehaviour {
     // game management
     public void controls_handle_touch(interactor handle, slot s) {
 
-        // Affordability uses slot 0's spending as the pull cost, while the amount actually
-        // deducted is the pulled slot's own spending.
+        // Affordability uses the pulled slot's own spending, the amount that is deducted.
         bool can_afford = false;
 
-        if (currency >= calculate_pull_cost()) {
+        if (currency >= s.get_current_spending()) {
             can_afford = true;
         }
 
@@ -374,7 +373,7 @@ public class game_director : MonoBehaviour {
         // Only one level is gained per frame: lifetime winnings are reset to just above the
         // threshold of the current level, so a large win spread over several levels is reduced and
         // the player advances one level.
-        if (calculated_level > gameplay_level && calculated_level < level_cap) {
+        if (calculated_level > gameplay_level && gameplay_level + 1 < level_cap) {
             // Example: at level 3, lifetime becomes leveling_script[2] + 2, which get_level maps
             // to level 4.
             lifetime_currency = level_script.get_leveling_script()[gameplay_level - 1] + 2; // +2 ensures level bump with rounding errors

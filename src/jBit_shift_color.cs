@@ -42,8 +42,7 @@ public class jBit_shift_color : jBit {
                     }
                 }
             }
-            // Throws when includeChildren is set and no children array is returned.
-            Debug.Log(gameObject.name + " children found: " + children_objects.Length);
+            Debug.Log(gameObject.name + " children found: " + (children_objects != null ? children_objects.Length : 0));
         }
 
     }

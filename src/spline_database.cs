@@ -108,8 +108,8 @@ public Spline create_spline_from_database(string name){
 	
 	} else {
 		Debug.Log(gameObject.name + "- spline not found: " + name);
-		// A miss yields a Spline made with new rather than attached to a GameObject.
-		return new Spline();
+		// A miss yields an empty Spline on its own GameObject.
+		return new GameObject(name).AddComponent<Spline>();
 	}
 	
 }
@@ -212,7 +212,7 @@ public void reset_spline_to_database_settings(Spline s){
 		if(Debug.isDebugBuild){
 			Debug.Log(" profile for " + s.gameObject.name + " not found");
 		}
-		
+		return;
 	}
 	Debug.Log(s.name);
 	s.transform.position = profile.spline_position;

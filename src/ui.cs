@@ -276,7 +276,7 @@ public class ui : MonoBehaviour {
     public void update_special_icon(int special, multiplier_button icon){
 
         if (dataCore.is_unlockable_unlocked (unlockables.global_multiplier_unlock) || dataCore.get_special_unlocked (special)) {
-            icon.locked (!dataCore.get_special_unlocked (special));
+            icon.locked (false);
             icon.label.text = string.Empty;
         }
 

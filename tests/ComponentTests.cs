@@ -198,6 +198,9 @@ public class ComponentTests
         coin_pool pool = em.coinPool;
         Assert.Equal(pool.pool.Take(5), em.coins);
         Assert.Equal(new[] { pool.pool[5] }, pool.request_coins(3));
+        em.emit(0, 1, 0);
+        Host.Step(1f / 30);
+        Assert.False(em.is_in_progress());
         Assert.Empty(Host.Exceptions);
     }
     #endregion
@@ -261,7 +264,7 @@ public class ComponentTests
         db.reset_spline_to_database_settings(s);
         Assert.Equal(placed, s.SplineNodes.Select(n => n.Position));
         Spline miss = db.get_spline("up");
-        Assert.Null(miss.gameObject);
+        Assert.Equal("up", miss.transform.name);
         Assert.Empty(Host.Exceptions);
     }
     #endregion

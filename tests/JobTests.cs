@@ -28,6 +28,10 @@ public class JobTests
         {
             Assert.Equal("LEVEL 3", Play.label("l_level"));
             Assert.Contains(4, Play.Get<data_core>("core").get_unlocked_symbols());
+            // A win past the level cap still gains the next level.
+            Play.director.lifetime_currency = level_script.get_leveling_script()[80] + 1;
+            again.Do("wait 0.1");
+            Assert.Equal("LEVEL 4", Play.label("l_level"));
         }
     }
 
@@ -199,6 +203,8 @@ public class JobTests
             Assert.Contains("java: com.amazon.ad_handler.ad_handler.LoadAd()", p.log.ToString());
             Unibiller.CompletePurchaseForTest("com.ducc.coin_refill_1");
             Assert.Contains("java: com.amazon.ad_handler.ad_handler.RemoveAd()", p.log.ToString());
+            p.Do("wait 46");
+            Assert.Single(p.log.ToString().Split('\n'), l => l.Contains("LoadAd"));
         }
         using (Play p = new Play(editor: true).Playing())
             Assert.DoesNotContain("java:", p.log.ToString());

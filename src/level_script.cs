@@ -71,7 +71,7 @@ public class level_script : MonoBehaviour {
 	//////////////
 	// Price adjustment
 	// costs are set here to minize hard coding of variables in the game director.
-	public static int c ()
+	public static int get_cost_per_multiplier ()
 	{
 		if (app_build.get_app () == app_build.app.duck)
 			return 13;

@@ -378,11 +378,11 @@ public class slot : MonoBehaviour {
 				m += child_slots[i].multiplier;
 			}
 			// The sum adds multipliers from unlocked children only, then scales by
-			// level_script.c().
-			return m * level_script.c();
+			// level_script.get_cost_per_multiplier().
+			return m * level_script.get_cost_per_multiplier();
 		}
 			
-		return multiplier * level_script.c();
+		return multiplier * level_script.get_cost_per_multiplier();
 		
 	}
 	

@@ -262,20 +262,20 @@ public class d_assistant_director : MonoBehaviour
     public static int get_duck_coin_value(int coin_group)
     {
         // Any coin_group other than 1 or 2 falls back to these group-0 values.
-        int[] coin1 = new int[]{25, 50, 75};
+        int[] values = new int[]{25, 50, 75};
         if (coin_group == 1)
         {
-            coin1 = new int[]{300, 500, 700};
+            values = new int[]{300, 500, 700};
         }
         if (coin_group == 2)
         {
-            coin1 = new int[]{3000, 5000, 7500};
+            values = new int[]{3000, 5000, 7500};
         }
         
         // The integer overload of Random.Range excludes its upper bound, so pick is 0, 1 or 2 and
         // always indexes the three-entry table.
         int pick = UnityEngine.Random.Range(0,3);
-        return coin1[pick];
+        return values[pick];
     }
 
     public static int[] get_core_coin_values()
@@ -285,11 +285,11 @@ public class d_assistant_director : MonoBehaviour
 
     public int pick_duck_coin()
     {
-        bool coin2_isnt_unlocked =  director.dataCore.get_special_unlocked(1);
+        bool coin2_is_unlocked =  director.dataCore.get_special_unlocked(1);
 
         if (Debug.isDebugBuild)
         {
-            Debug.Log("coin2 is unlocked" +coin2_isnt_unlocked);
+            Debug.Log("coin2 is unlocked" +coin2_is_unlocked);
         }
         bool coin3_is_unlocked =  director.dataCore.get_special_unlocked(2);
         if (Debug.isDebugBuild)
@@ -299,12 +299,12 @@ public class d_assistant_director : MonoBehaviour
         
         if (director.dataCore.is_unlockable_unlocked( unlockables.global_multiplier_unlock) )
         {
-            coin2_isnt_unlocked = true;
+            coin2_is_unlocked = true;
             coin3_is_unlocked = true;
         }
         // With the global multiplier unlock both flags are forced true, so the three-group branch
         // below is taken whatever the saved specials say.
-        if (coin2_isnt_unlocked && !coin3_is_unlocked)
+        if (coin2_is_unlocked && !coin3_is_unlocked)
         {
             // With only the second special unlocked, about 20% of coins come from group 0 and 80%
             // from group 1.
@@ -453,8 +453,8 @@ public class d_assistant_director : MonoBehaviour
             //flash slot 
             for (var i = 0; i < d.slots_related_to_payout.Length; i++)
             {
-                int s_i_o = d.slots_related_to_payout[i];
-                multiTinter.add_target( director.slots[slot].cylinders[ s_i_o ].mesh );
+                int cylinder_index = d.slots_related_to_payout[i];
+                multiTinter.add_target( director.slots[slot].cylinders[ cylinder_index ].mesh );
             }
         }
     }
@@ -819,10 +819,10 @@ public class d_assistant_director : MonoBehaviour
     
     public void slot3_shake_anim()
     {
-        GameObject jh = GameObject.Find("lock3_joint");
+        GameObject lock_joint = GameObject.Find("lock3_joint");
         // Stopping first keeps a new punch from stacking on one that is still playing.
-        iTween.Stop(jh);
-        iTween.PunchRotation(jh, iTween.Hash("x", 90f, "time", 2.0f) );
+        iTween.Stop(lock_joint);
+        iTween.PunchRotation(lock_joint, iTween.Hash("x", 90f, "time", 2.0f) );
     }
 
     public void slot_shake(slot s)
@@ -839,10 +839,10 @@ public class d_assistant_director : MonoBehaviour
         
         slot3_shake_anim();
 
-        GameObject lik = director.slots[2].transform.Find("lock").gameObject;
+        GameObject slot3_lock = director.slots[2].transform.Find("lock").gameObject;
         // The lock falls after a 2-second delay, and the boxes open only after 2.5 seconds, once
         // the lock is on its way down.
-        iTween.MoveTo(lik, iTween.Hash("delay", 2.0f, "y", -80f, "islocal", true, "time", 1.5f, "space", Space.Self, "easetype", iTween.EaseType.easeInCubic) );
+        iTween.MoveTo(slot3_lock, iTween.Hash("delay", 2.0f, "y", -80f, "islocal", true, "time", 1.5f, "space", Space.Self, "easetype", iTween.EaseType.easeInCubic) );
 
         yield return new WaitForSeconds (2.5f);
 		slot_box_open( director.slots[2], 1f );

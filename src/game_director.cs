@@ -736,10 +736,10 @@ public class game_director : MonoBehaviour {
 
     public void slot_title_setup() {
         if (app_build.get_app() == app_build.app.lite) {
-            Vector3 slot_1_scale = slots[0].transform.localPosition;
+            Vector3 slot_1_position = slots[0].transform.localPosition;
             Vector3 slot_1_rotation = slots[0].transform.localEulerAngles;
             slots[0].transform.localEulerAngles = new Vector3(slot_1_rotation.x, 331.21f, slot_1_rotation.z);
-            slots[0].transform.localPosition = new Vector3(slot_1_scale.x, 1.33f, 2.6f);
+            slots[0].transform.localPosition = new Vector3(slot_1_position.x, 1.33f, 2.6f);
         }
     }
 

@@ -319,9 +319,9 @@ public class ui : MonoBehaviour {
             newButton.transform.localPosition = new Vector3(0, pos.y + 80, pos.z );
 
             newButton.name = "payout_" + i;
-            payout payout_death = newButton.GetComponent<payout>();
-            payout_death.setup( payouts[i]);
-            payout_death.l_total.text = " = " + payout_dictionary.payout( payouts[i] ).payout_value;
+            payout payout_row = newButton.GetComponent<payout>();
+            payout_row.setup( payouts[i]);
+            payout_row.l_total.text = " = " + payout_dictionary.payout( payouts[i] ).payout_value;
 
           
 
@@ -555,15 +555,15 @@ public class ui : MonoBehaviour {
 
     }
 
-    public void update_refill_button(unlockables u, string text, string text2){
+    public void update_refill_button(unlockables u, string title, string description){
 
         
         
 
         ngui_button_send_message unlock_button_script = GameObject.Find("b_unlock").GetComponent<ngui_button_send_message>();
         unlock_button_script.unlockable = u;
-        set_label_text("l_unlock",  text);
-        set_label_text("l_unlock_description", text2);
+        set_label_text("l_unlock",  title);
+        set_label_text("l_unlock_description", description);
 
         
 

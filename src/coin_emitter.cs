@@ -67,7 +67,7 @@ public class coin_emitter : MonoBehaviour {
 			coins[i].mesh.transform.position = transform.position;
 			// Coins appear in turn, 0.12 s apart plus up to 0.1 s jitter; the fifth coin, index 4,
 			// waits 0.48 to 0.58 s plus delay.
-			coins[i].appearance_delay =  (((float)i) * 0.12f) + Random.Range(0,0.1f) + delay;
+			coins[i].appearance_delay =  (i * 0.12f) + Random.Range(0,0.1f) + delay;
 		}
 		// With no coins from the pool the throw has no length, and the next update finishes it.
 		current_emit_length = coins.Length > 0 ? coins[coins.Length - 1].appearance_delay : 0;

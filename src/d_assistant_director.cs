@@ -892,7 +892,7 @@ public class d_assistant_director : MonoBehaviour
     {
         // The ratio is height over width; for example, 1136 by 640 gives about 1.78, above 1.72,
         // so the tall-screen offsets apply.
-        float h = (float) Screen.height/ (float)Screen.width;
+        float h = (float) Screen.height/ Screen.width;
         if (h > 1.72f )
         {
             apply_iphone5_aspect_changes();

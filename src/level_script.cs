@@ -48,7 +48,7 @@ public class level_script : MonoBehaviour {
 		for (int i=0; i<addition_count; i++)
 		{
 			// The int cast truncates every step, and the truncated value feeds the next growth.
-			increase_amount = (int)((float)increase_amount * exponential_growth);
+			increase_amount = (int)(increase_amount * exponential_growth);
 			
 			int new_lvl = last_lvl + increase_amount;
 			l.Add(new_lvl);

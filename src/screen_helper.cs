@@ -81,8 +81,8 @@ public static void resolution_adjust(float fraction){
 		int width;
 		int height;
 		// The cast truncates toward zero, e.g. 1081 * 0.75 = 810.75 becomes 810.
-		width = (int)((float)Screen.width * fraction);
-		height = (int)((float)Screen.height * fraction);
+		width = (int)(Screen.width * fraction);
+		height = (int)(Screen.height * fraction);
 		Screen.SetResolution(width,height,true);
 		if(Debug.isDebugBuild){
 			Debug.Log("Changing resolution: w|"+width+" h|" +height);

@@ -60,8 +60,6 @@ public class cylind : MonoBehaviour
 	public void roll()
 	{
 		this.roll_timer += Time.deltaTime;
-		Vector3 localEulerAngles = base.gameObject.transform.localEulerAngles;
-		float num = 3000f * Time.deltaTime;
 		// Scrolls 20 UV units per second, independent of frame rate; at 60 fps each frame moves
 		// about 0.33.
 		this.animate_uvs(20f * Time.deltaTime);

@@ -98,9 +98,8 @@ public class data_core : MonoBehaviour
 
 	public string create_multiplier_key(int slot, int multiplier)
 	{
-		string str = "multi_";
 		// Key format is "multi_<slot>_<multiplier>", e.g. slot 1 multiplier 2 gives "multi_1_2".
-		return str + slot.ToString() + "_" + multiplier.ToString();
+		return "multi_" + slot.ToString() + "_" + multiplier.ToString();
 	}
 
 	public void set_set_multiplier(int slot, int multiplier_index)
@@ -139,8 +138,7 @@ public class data_core : MonoBehaviour
 
 	public string create_symbol_key(int symbol)
 	{
-		string str = "symb_";
-		return str + symbol;
+		return "symb_" + symbol;
 	}
 
 	public bool get_special_unlocked(int special)
@@ -162,16 +160,14 @@ public class data_core : MonoBehaviour
 
 	public string create_special_key(int special)
 	{
-		string str = "spec_";
-		return str + special;
+		return "spec_" + special;
 	}
 
 	public string create_is_unlockable_unlocked_key(unlockables u)
 	{
-		string str = "unlocked_";
 		// The key depends on the unlockable's title, so renaming a title loses its saved unlock
 		// state.
-		return str + unlock_definition.get_unlockable_title(u);
+		return "unlocked_" + unlock_definition.get_unlockable_title(u);
 	}
 
 	public bool is_unlockable_unlocked(unlockables u)
@@ -199,74 +195,68 @@ public class data_core : MonoBehaviour
 	public int count_unlocks()
 	{
 		unlockables[] unlockables_list = game_info.get_unlockables_list();
-		int num = 0;
+		int count = 0;
 		// Starts at 1, so the first entry of the unlockables list is never counted.
 		for (int i = 1; i < unlockables_list.Length; i++)
 		{
 			unlockables unlockable = unlockables_list[i];
 			if (this.is_unlockable_unlocked(unlockable))
 			{
-				num++;
+				count++;
 			}
 		}
 		if (Debug.isDebugBuild)
 		{
-			Debug.Log("current unlock count " + num);
+			Debug.Log("current unlock count " + count);
 		}
-		return num;
+		return count;
 	}
 
 	public float percentage_of_multiplier_symbols_unlocked()
 	{
-		int num = 0;
-		int num2 = 0;
-		int num3 = level_script.get_symbol_unlock_script().Length;
-		int num4 = level_script.get_multiplier_script(1).Length;
-		int num5 = level_script.get_multiplier_script(2).Length;
-		for (int i = 0; i < num3; i++)
+		int symbols_unlocked = 0;
+		int multipliers_unlocked = 0;
+		int symbol_count = level_script.get_symbol_unlock_script().Length;
+		int slot1_multiplier_count = level_script.get_multiplier_script(1).Length;
+		int slot2_multiplier_count = level_script.get_multiplier_script(2).Length;
+		for (int i = 0; i < symbol_count; i++)
 		{
 			int symbol = level_script.get_symbol_unlock_script()[i];
 			if (this.get_symbol_unlocked(symbol))
 			{
-				num++;
+				symbols_unlocked++;
 			}
 		}
-		for (int j = 0; j < num4; j++)
+		for (int j = 0; j < slot1_multiplier_count; j++)
 		{
 			if (this.is_multiplier_unlocked(1, j))
 			{
-				num2++;
+				multipliers_unlocked++;
 			}
 		}
-		for (int k = 0; k < num5; k++)
+		for (int k = 0; k < slot2_multiplier_count; k++)
 		{
 			if (this.is_multiplier_unlocked(2, k))
 			{
-				num2++;
+				multipliers_unlocked++;
 			}
 		}
 		if (Debug.isDebugBuild)
 		{
-			Debug.Log("symbols unlocked: " + num + " of " + num3);
+			Debug.Log("symbols unlocked: " + symbols_unlocked + " of " + symbol_count);
 		}
 		if (Debug.isDebugBuild)
 		{
-			Debug.Log(string.Concat(new object[]
-			{
-				"multipliers unlocked: ",
-				num2,
-				" of ",
-				num4 + num5
-			}));
+			Debug.Log("multipliers unlocked: " + multipliers_unlocked + " of " + (slot1_multiplier_count + slot2_multiplier_count));
 		}
 		// Fraction from 0 to 1, e.g. 3 symbols plus 2 multipliers unlocked out of 10 gives 0.5. If
 		// all three scripts are empty, this divides 0 by 0.
-		float num6 = (float)(num + num2) / (float)(num3 + num4 + num5);
+		float percentage = (float)(symbols_unlocked + multipliers_unlocked) / (symbol_count + slot1_multiplier_count + slot2_multiplier_count);
 		if (Debug.isDebugBuild)
 		{
-			Debug.Log("percentage: " + num6);
+			Debug.Log("percentage: " + percentage);
 		}
-		return num6;
+		return percentage;
 	}
 
 	public int[] get_unlocked_symbols()

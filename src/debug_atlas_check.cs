@@ -30,43 +30,38 @@ public class debug_atlas_check : MonoBehaviour
 		this.search_results = new List<string>();
 		// FindObjectsOfTypeAll also returns inactive and asset objects, not only those in the
 		// scene.
-		UISprite[] array = Resources.FindObjectsOfTypeAll(typeof(UISprite)) as UISprite[];
-		foreach (UISprite current in array)
+		UISprite[] sprites = Resources.FindObjectsOfTypeAll(typeof(UISprite)) as UISprite[];
+		foreach (UISprite sprite in sprites)
 		{
 			// Entries are "<atlas>&<object name>"; count_results splits on '&' to get the atlas
 			// back.
-			this.search_results.Add(current.atlas.name + "&" + current.name);
+			this.search_results.Add(sprite.atlas.name + "&" + sprite.name);
 		}
-		UISlicedSprite[] array2 = Resources.FindObjectsOfTypeAll(typeof(UISlicedSprite)) as UISlicedSprite[];
-		foreach (UISlicedSprite current2 in array2)
+		UISlicedSprite[] sliced_sprites = Resources.FindObjectsOfTypeAll(typeof(UISlicedSprite)) as UISlicedSprite[];
+		foreach (UISlicedSprite sliced_sprite in sliced_sprites)
 		{
-			this.search_results.Add(current2.atlas.name + "&" + current2.name);
+			this.search_results.Add(sliced_sprite.atlas.name + "&" + sliced_sprite.name);
 		}
-		UILabel[] array3 = Resources.FindObjectsOfTypeAll(typeof(UILabel)) as UILabel[];
-		UILabel[] array4 = array3;
-		for (int k = 0; k < array4.Length; k++)
+		UILabel[] labels = Resources.FindObjectsOfTypeAll(typeof(UILabel)) as UILabel[];
+		for (int k = 0; k < labels.Length; k++)
 		{
-			UILabel current3 = array4[k];
+			UILabel label = labels[k];
 			// For labels the first field holds the font, not an atlas name.
-			this.search_results.Add(current3.font + "&" + current3.name);
+			this.search_results.Add(label.font + "&" + label.name);
 		}
 	}
 
 	public void count_results()
 	{
 		this.unique_names = new List<string>();
-		string text = string.Empty;
 		this.add_to_log("// atlas search results ----");
 		for (int i = 0; i < this.search_results.Count; i++)
 		{
-			string text2 = this.search_results[i].Split(new char[]
+			string atlas_name = this.search_results[i].Split('&')[0];
+			if (!this.unique_names.Contains(atlas_name))
 			{
-				'&'
-			})[0];
-			if (!this.unique_names.Contains(text2))
-			{
-				this.unique_names.Add(text2);
-				this.add_to_log("atlas found " + text2);
+				this.unique_names.Add(atlas_name);
+				this.add_to_log("atlas found " + atlas_name);
 			}
 		}
 		// An empty atlas_to_detail skips the per-object listing, and only the unique atlas names
@@ -75,11 +70,8 @@ public class debug_atlas_check : MonoBehaviour
 		{
 			for (int j = 0; j < this.search_results.Count; j++)
 			{
-				string text3 = this.search_results[j].Split(new char[]
-				{
-					'&'
-				})[0];
-				if (text3 == this.atlas_to_detail)
+				string atlas_name = this.search_results[j].Split('&')[0];
+				if (atlas_name == this.atlas_to_detail)
 				{
 					this.add_to_log(this.search_results[j]);
 				}

@@ -25,7 +25,7 @@ public class debug_console : MonoBehaviour
 	private void OnEnable()
 	{
 		// Every Unity log message, including the ones this console writes, is added to mylog.
-		Application.RegisterLogCallback(new Application.LogCallback(this.MyCallback));
+		Application.RegisterLogCallback(this.MyCallback);
 		this.app = app_build.get_app().ToString();
 	}
 
@@ -47,73 +47,73 @@ public class debug_console : MonoBehaviour
 		GUI.Label(new Rect(10f, 70f, 100f, 100f), app_build.get_build().ToString());
 		// Frame rate is estimated from the last frame only, so it jitters from frame to frame.
 		GUI.Label(new Rect(10f, 25f, 100f, 100f), "f " + (1f / Time.deltaTime).ToString("N2"));
-		float num = this.label_width * (float)Screen.width;
-		float num2 = this.label_height * (float)Screen.height;
-		GUI.Label(new Rect(40f, 40f, num, num2 * 0.3f), this.get_debug_readout());
+		float label_width_px = this.label_width * Screen.width;
+		float label_height_px = this.label_height * Screen.height;
+		GUI.Label(new Rect(40f, 40f, label_width_px, label_height_px * 0.3f), this.get_debug_readout());
 		if (this.log_display_on)
 		{
-			GUI.Label(new Rect(40f, num2 * 0.3f + 20f, num, num2), this.mylog.ToString());
+			GUI.Label(new Rect(40f, label_height_px * 0.3f + 20f, label_width_px, label_height_px), this.mylog);
 		}
 		// Buttons are square, one tenth of the screen width, and spaced by their size plus 20
 		// pixels.
-		float num3 = (float)Screen.width * 0.1f;
-		if (this.log_display_on && GUI.Button(new Rect((float)Screen.width - (num3 + 20f), 40f, num3, num3), "clear"))
+		float button_size = Screen.width * 0.1f;
+		if (this.log_display_on && GUI.Button(new Rect(Screen.width - (button_size + 20f), 40f, button_size, button_size), "clear"))
 		{
 			this.mylog = string.Empty;
 		}
 		if (this.log_display_on)
 		{
-			if (GUI.Button(new Rect((float)Screen.width - (num3 + 20f), 40f + (num3 + 20f) * 2f, num3, num3), "unbill \n clear"))
+			if (GUI.Button(new Rect(Screen.width - (button_size + 20f), 40f + (button_size + 20f) * 2f, button_size, button_size), "unbill \n clear"))
 			{
 				Unibiller.clearTransactions();
 				Debug.Log("tranactions clear");
 			}
-			if (GUI.Button(new Rect((float)Screen.width - (num3 + 20f), 40f + (num3 + 20f) * 3f, num3, num3), "ulog"))
+			if (GUI.Button(new Rect(Screen.width - (button_size + 20f), 40f + (button_size + 20f) * 3f, button_size, button_size), "ulog"))
 			{
-				game_director component = GameObject.Find("core").GetComponent<game_director>();
+				game_director director = GameObject.Find("core").GetComponent<game_director>();
 				this.mylog = string.Empty;
 				Debug.Log("unibiller state:");
-				Debug.Log(component.purchaseHandler.get_initialize_result());
+				Debug.Log(director.purchaseHandler.get_initialize_result());
 				Debug.Log("\n");
-				component.purchaseHandler.debug_log_items();
+				director.purchaseHandler.debug_log_items();
 				for (int i = 0; i < Unibiller.Errors.Length; i++)
 				{
 					Debug.Log(i + ": " + Unibiller.Errors[i]);
 				}
 			}
-			if (GUI.Button(new Rect((float)Screen.width - (num3 + 20f), 40f + (num3 + 20f) * 4f, num3, num3), "data \n clear"))
+			if (GUI.Button(new Rect(Screen.width - (button_size + 20f), 40f + (button_size + 20f) * 4f, button_size, button_size), "data \n clear"))
 			{
 				// The app quits right after wiping, so the game starts fresh on the next launch.
-				game_director component2 = GameObject.Find("core").GetComponent<game_director>();
-				component2.debug_clear_data();
+				game_director director = GameObject.Find("core").GetComponent<game_director>();
+				director.debug_clear_data();
 				Debug.Log("cleared");
 				Application.Quit();
 			}
 			// Resolution buttons appear only on devices, never in the editor.
 			if (!Application.isEditor)
 			{
-				if (GUI.Button(new Rect(num3 + 20f, 40f + (num3 + 20f) * 2f, num3, num3), "screen \n 1/1"))
+				if (GUI.Button(new Rect(button_size + 20f, 40f + (button_size + 20f) * 2f, button_size, button_size), "screen \n 1/1"))
 				{
-					game_director component3 = GameObject.Find("core").GetComponent<game_director>();
-					screen_helper.native_resolution(component3);
+					game_director director = GameObject.Find("core").GetComponent<game_director>();
+					screen_helper.native_resolution(director);
 				}
-				if (GUI.Button(new Rect(num3 + 20f, 40f + (num3 + 20f) * 3f, num3, num3), "screen \n 1/2"))
+				if (GUI.Button(new Rect(button_size + 20f, 40f + (button_size + 20f) * 3f, button_size, button_size), "screen \n 1/2"))
 				{
 					screen_helper.divide_resolution();
 				}
-				if (GUI.Button(new Rect(num3 + 20f, 40f + (num3 + 20f) * 4f, num3, num3), "screen \n 2/3"))
+				if (GUI.Button(new Rect(button_size + 20f, 40f + (button_size + 20f) * 4f, button_size, button_size), "screen \n 2/3"))
 				{
 					screen_helper.two_thirds_resolution();
 				}
 			}
 		}
-		string text = "show";
+		string toggle_label = "show";
 		if (this.log_display_on)
 		{
-			text = "hide";
+			toggle_label = "hide";
 		}
 		Vector2 screen_pos_relative = this.get_screen_pos_relative(0.85f, 0.9f);
-		if (GUI.Button(new Rect(screen_pos_relative.x, screen_pos_relative.y, num3, num3), text))
+		if (GUI.Button(new Rect(screen_pos_relative.x, screen_pos_relative.y, button_size, button_size), toggle_label))
 		{
 			this.log_display_on = !this.log_display_on;
 		}
@@ -126,6 +126,6 @@ public class debug_console : MonoBehaviour
 
 	public Vector2 get_screen_pos_relative(float x, float y)
 	{
-		return new Vector2((float)Screen.width * x, (float)Screen.height * y);
+		return new Vector2(Screen.width * x, Screen.height * y);
 	}
 }

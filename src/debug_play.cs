@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using UnityEngine;
 
@@ -33,7 +32,7 @@ public class debug_play : MonoBehaviour
 			this.D_Assistant_Director = GameObject.Find("assistant_director").GetComponent<d_assistant_director>();
 		}
 		// Subscribed even when the bot is off, so level-ups are still recorded.
-		game_director.memo_level_up += new Action<int>(this.l_level);
+		game_director.memo_level_up += this.l_level;
 		if (this.on)
 		{
 			base.StartCoroutine(this.play_routine_1());
@@ -56,12 +55,12 @@ public class debug_play : MonoBehaviour
 
 	private void OnApplicationQuit()
 	{
-		string text = "------- play record -------- \n";
+		string header = "------- play record -------- \n";
 		if (app_build.get_app() == app_build.app.duck)
 		{
 			this.record("coins aquired: " + this.D_Assistant_Director.log_coins_shot);
 		}
-		Debug.Log(text + this.play_record);
+		Debug.Log(header + this.play_record);
 	}
 
 	private IEnumerator play_routine_1()
@@ -86,36 +85,29 @@ public class debug_play : MonoBehaviour
 			if (this.director.currency < this.director.calculate_pull_cost())
 			{
 				this.refill();
-				this.record(string.Concat(new object[]
-				{
-					"__purchasing refill ",
-					this.refill_count,
-					" at ",
-					this.get_time()
-				}));
+				this.record("__purchasing refill " + this.refill_count + " at " + this.get_time());
 				this.refill_count++;
 			}
 		}
-		yield break;
 	}
 
 	public string get_time()
 	{
-		float num = Time.time - this.play_timer;
-		int num2 = (int)(num / 60f);
+		float elapsed = Time.time - this.play_timer;
+		int minutes = (int)(elapsed / 60f);
 		// Formats as mm:ss, e.g. 125 seconds gives "02:05"; minutes beyond 99 show more digits.
-		int num3 = (int)(num % 60f);
-		string text = num2.ToString();
-		if (num2 < 10)
+		int seconds = (int)(elapsed % 60f);
+		string minutes_text = minutes.ToString();
+		if (minutes < 10)
 		{
-			text = "0" + text;
+			minutes_text = "0" + minutes_text;
 		}
-		string text2 = num3.ToString();
-		if (num3 < 10)
+		string seconds_text = seconds.ToString();
+		if (seconds < 10)
 		{
-			text2 = "0" + text2;
+			seconds_text = "0" + seconds_text;
 		}
-		return text + ":" + text2;
+		return minutes_text + ":" + seconds_text;
 	}
 
 	public void button(string title)
@@ -142,13 +134,7 @@ public class debug_play : MonoBehaviour
 
 	public void l_level(int level)
 	{
-		this.record(string.Concat(new object[]
-		{
-			"__level ",
-			level,
-			" at ",
-			this.get_time()
-		}));
+		this.record("__level " + level + " at " + this.get_time());
 	}
 
 	private IEnumerator duck_shoot()

@@ -20,8 +20,8 @@ public class debug_simple_move : MonoBehaviour
 	private void Update()
 	{
 		Vector3 localPosition = base.transform.localPosition;
-		float num = this.x_movement * Time.deltaTime;
-		base.transform.localPosition = new Vector3(localPosition.x + num, localPosition.y, localPosition.z);
+		float step = this.x_movement * Time.deltaTime;
+		base.transform.localPosition = new Vector3(localPosition.x + step, localPosition.y, localPosition.z);
 		// The reset fires only below restart_x_position, so it needs a negative x_movement to ever
 		// trigger.
 		if (base.transform.localPosition.x < this.restart_x_position)

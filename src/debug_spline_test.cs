@@ -22,6 +22,5 @@ public class debug_spline_test : MonoBehaviour
 		// The one-second wait gives the spline database time to be ready before the lookup.
 		yield return new WaitForSeconds(1f);
 		this.spline_data.get_spline(this.load_spline);
-		yield break;
 	}
 }

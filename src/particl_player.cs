@@ -39,7 +39,7 @@ public class particl_player : MonoBehaviour {
 		active_count = count_active_particles ();
 
 		ParticleSystem.Particle[] particles = new ParticleSystem.Particle[active_count];
-		int num = 0;
+		int index = 0;
 
 		bool has_profile = false;
 		if (profile!=null)
@@ -52,21 +52,21 @@ public class particl_player : MonoBehaviour {
 				if (has_profile)
 				apply_profile(p[i]);
 				
-				particles[num].size = p[i].size;
-				particles[num].color = p[i].color;
-				particles[num].position = p[i].position;
+				particles[index].size = p[i].size;
+				particles[index].color = p[i].color;
+				particles[index].position = p[i].position;
 				
 				// These lifetimes are far above any profile lifespan, so the ParticleSystem does
 				// not expire particles itself; life decides expiry.
-				particles[num].lifetime = 800f;
-				particles[num].startLifetime = 900f;
+				particles[index].lifetime = 800f;
+				particles[index].startLifetime = 900f;
 				
 				// life drops after the copy, so a particle is drawn at least once even when its
 				// lifespan is shorter than a frame.
 				p[i].life -= Time.deltaTime;
 				p[i].time_active += Time.deltaTime;
 							
-				num ++;
+				index ++;
 			}
 		}
 		particleSystem.SetParticles(particles, particles.Length);

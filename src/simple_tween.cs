@@ -129,9 +129,7 @@ public class simple_tween : MonoBehaviour {
 		
 		if(tween_type == type.ngui_fade) {
 			Color fadeColor = ngui_element.color;
-			float fadeFloat = fadeColor.a;
-			
-			fadeFloat = Mathf.Lerp(fadeColor.a, target_float, Time.deltaTime * speed);
+			float fadeFloat = Mathf.Lerp(fadeColor.a, target_float, Time.deltaTime * speed);
 			set_fade(fadeFloat);
 		}
 	}

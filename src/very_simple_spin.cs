@@ -10,8 +10,6 @@ public class very_simple_spin : MonoBehaviour {
 	/// independent.
 	/// </summary>
 	void Update () {
-		Vector3 euler_angles = this.transform.localEulerAngles;
-
 		if(axis == sp_axis.x) {
 			this.transform.Rotate(new Vector3(1, 0, 0), this.speed * Time.deltaTime);
 		}

@@ -98,10 +98,9 @@ public class d_assistant_director : MonoBehaviour
 		ui_payout_screen_setup_specials(GameObject.Find("button_special_source"), 250, 50, -277);
         setup_multiplier_slot_signs();
 
-        // These shown values match get_core_coin_values: 50, 500 and 5000.
-        special_icons[0].transform.Find("ui_duck_coin").GetComponent<duck_coin>().coin_display.display(50);
-        special_icons[1].transform.Find("ui_duck_coin").GetComponent<duck_coin>().coin_display.display(500);
-        special_icons[2].transform.Find("ui_duck_coin").GetComponent<duck_coin>().coin_display.display(5000);
+        special_icons[0].transform.Find("ui_duck_coin").GetComponent<duck_coin>().coin_display.display(get_core_coin_values()[0]);
+        special_icons[1].transform.Find("ui_duck_coin").GetComponent<duck_coin>().coin_display.display(get_core_coin_values()[1]);
+        special_icons[2].transform.Find("ui_duck_coin").GetComponent<duck_coin>().coin_display.display(get_core_coin_values()[2]);
         
 		reset_all_cylinder_colors();
 

@@ -72,7 +72,7 @@ public class game_director : MonoBehaviour {
     public purchase_handler purchaseHandler;
 
     /// <summary>
-    /// Level-ups are only applied while the calculated level stays below this cap.
+    /// Level-ups are only applied while the level gained stays below this cap.
     /// </summary>
     int level_cap = 81;
 

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The components that a scene holds (jobs C1..C8 of shared/jobs.md), run by the engine stand-in.</summary>
+/// <summary>The components that a scene holds, run by the engine stand-in.</summary>
 public class ComponentTests
 {
     static void Scene(Action build) { Host.LogWriter = TextWriter.Null; Host.LoadScene(build); }
@@ -22,7 +22,7 @@ public class ComponentTests
         return s;
     }
 
-    #region C1 Motion
+    #region Motion
     [Fact]
     public void motion_by_speed_and_time_sine_and_random_offset()
     {
@@ -58,7 +58,7 @@ public class ComponentTests
     }
     #endregion
 
-    #region C2 Looks
+    #region Looks
     [Fact]
     public void tweens_scale_after_delay_and_stop_or_fade_and_loop()
     {
@@ -138,9 +138,9 @@ public class ComponentTests
     }
     #endregion
 
-    // C3 (jBit_Player, jBit_shift_color): BuildTests.jbit_player_shifts_the_colour_of_the_object_and_its_children.
+    // jBit_Player and jBit_shift_color: BuildTests.jbit_player_shifts_the_colour_of_the_object_and_its_children.
 
-    #region C4 Particles
+    #region Particles
     static particl_player Sparkles()
     {
         particl_player pl = Add<particl_player>("sparkles");
@@ -205,7 +205,7 @@ public class ComponentTests
     }
     #endregion
 
-    #region C5 Splines
+    #region Splines
     [Fact]
     public void animators_and_movr_follow_their_spline()
     {
@@ -269,7 +269,7 @@ public class ComponentTests
     }
     #endregion
 
-    #region C6 Sound
+    #region Sound
     [Fact]
     public void audio_channels_and_sfx_random_within_bounds()
     {
@@ -314,7 +314,7 @@ public class ComponentTests
     }
     #endregion
 
-    #region C7 UI tools
+    #region UI tools
     [Fact]
     public void ui_replacer_swaps_fonts_and_capitalises_labels()
     {
@@ -376,7 +376,7 @@ public class ComponentTests
     }
     #endregion
 
-    #region C8 Helpers (coin_pool's requests: in sparkles_appear_where_coins_from_the_pool_have_been)
+    #region Helpers (coin_pool's requests: in sparkles_appear_where_coins_from_the_pool_have_been)
     [Fact]
     public void timekeeper_times_and_transform_profile_restores()
     {

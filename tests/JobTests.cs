@@ -2,13 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G5 to G13: the game's other jobs, from the start, through its input paths.</summary>
+/// <summary>The game's other jobs, from the start, through its input paths.</summary>
 public class JobTests
 {
     static string Tap(string name) { return Play.TapAt(GameObject.Find(name)); }
 
     [Fact]
-    public void G5_winnings_past_a_threshold_raise_the_level_run_its_event_and_keep_the_unlock()
+    public void winnings_past_a_threshold_raise_the_level_run_its_event_and_keep_the_unlock()
     {
         Play p = new Play().Playing();
         Play.director.lifetime_currency += 501;
@@ -36,7 +36,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G6_the_multiplier_menu_sets_an_unlocked_multiplier_shakes_a_locked_one_and_keeps_the_choice()
+    public void the_multiplier_menu_sets_an_unlocked_multiplier_shakes_a_locked_one_and_keeps_the_choice()
     {
         Play p = new Play().Playing();
         Play.director.lifetime_currency += 501;
@@ -71,7 +71,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G7_the_payouts_menu_shows_the_payout_rows_and_icons_and_returns_to_the_multipliers()
+    public void the_payouts_menu_shows_the_payout_rows_and_icons_and_returns_to_the_multipliers()
     {
         using (Play p = new Play().Playing())
         {
@@ -101,7 +101,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G8_purchases_are_never_paid_and_a_recorded_purchase_unlocks_what_it_names()
+    public void purchases_are_never_paid_and_a_recorded_purchase_unlocks_what_it_names()
     {
         using (Play p = new Play().Playing())
         {
@@ -153,7 +153,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G9_the_chosen_symbol_set_is_saved_and_put_on_the_reels_on_play()
+    public void the_chosen_symbol_set_is_saved_and_put_on_the_reels_on_play()
     {
         Play p = new Play();
         p.Do("wait 1");
@@ -175,7 +175,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G10_quitting_saves_the_balance_and_lifetime_winnings_for_the_next_start()
+    public void quitting_saves_the_balance_and_lifetime_winnings_for_the_next_start()
     {
         Play p = new Play().Playing();
         p.Do(Tap("handle"));
@@ -192,7 +192,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G11_on_a_device_play_places_a_banner_refreshes_it_every_45_s_and_a_purchase_removes_it()
+    public void on_a_device_play_places_a_banner_refreshes_it_every_45_s_and_a_purchase_removes_it()
     {
         using (Play p = new Play().Playing())
         {
@@ -220,7 +220,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G12_the_debug_console_shows_its_readout_and_each_button_works()
+    public void the_debug_console_shows_its_readout_and_each_button_works()
     {
         Play p = new Play(debug_console: true);
         string screen = p.Do("wait 0.5");
@@ -264,7 +264,7 @@ public class JobTests
     }
 
     [Fact]
-    public void G13_the_play_bot_plays_refills_shoots_and_prints_its_record_on_quit()
+    public void the_play_bot_plays_refills_shoots_and_prints_its_record_on_quit()
     {
         using (Play p = new Play(editor: true, debug_play: true))
         {

@@ -2,11 +2,11 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>G1 to G4: the game from the start, through the start's own commands.</summary>
+/// <summary>The game from the start, through the start's own commands.</summary>
 public class StartTests
 {
     [Fact]
-    public void G1_a_first_start_shows_the_title_grants_1000_coins_and_sets_up_the_game()
+    public void a_first_start_shows_the_title_grants_1000_coins_and_sets_up_the_game()
     {
         using (Play p = new Play())
         {
@@ -26,7 +26,7 @@ public class StartTests
     }
 
     [Fact]
-    public void G2_play_opens_two_slots_shows_the_pull_fee_and_tries_a_restore()
+    public void play_opens_two_slots_shows_the_pull_fee_and_tries_a_restore()
     {
         using (Play p = new Play())
         {
@@ -44,7 +44,7 @@ public class StartTests
     }
 
     [Fact]
-    public void G3_a_pull_takes_the_fee_rolls_the_reels_left_to_right_and_pays()
+    public void a_pull_takes_the_fee_rolls_the_reels_left_to_right_and_pays()
     {
         using (Play p = new Play().Playing())
         {
@@ -79,7 +79,7 @@ public class StartTests
     }
 
     [Fact]
-    public void G3_with_too_few_coins_the_coin_icons_pulse_and_nothing_spins()
+    public void with_too_few_coins_the_coin_icons_pulse_and_nothing_spins()
     {
         using (Play p = new Play().Playing())
         {
@@ -93,7 +93,7 @@ public class StartTests
     }
 
     [Fact]
-    public void G4_ducks_fly_on_each_pull_and_a_tap_shoots_the_coin_duck_for_its_bonus()
+    public void ducks_fly_on_each_pull_and_a_tap_shoots_the_coin_duck_for_its_bonus()
     {
         using (Play p = new Play().Playing())
         {

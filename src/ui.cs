@@ -46,7 +46,7 @@ public class ui : MonoBehaviour {
         // Six buttons are pooled once; update_multiplier_menu indexes them per entry, so a
         // multiplier script longer than six overruns the pool.
         multiplier_menu_setup(6);
-        payout_setupWIP();
+        payout_setup();
 
         unlock_anim_symbol = GameObject.Find("Panel_Unlock_Anim").transform.Find("symbol_unlock").gameObject;
 
@@ -245,7 +245,7 @@ public class ui : MonoBehaviour {
 
 
 
-    public void payout_setupWIP(){
+    public void payout_setup(){
 
     List<int[]> payouts = new List<int[]>();
     payouts.Add(new int[]{0,0,0});
@@ -290,7 +290,7 @@ public class ui : MonoBehaviour {
         if(payout_menu_ui != null)Destroy(payout_menu_ui);
         if(symbol_unlocks_ui != null)Destroy(symbol_unlocks_ui);
 
-        payout_setupWIP();
+        payout_setup();
 
     }
 
